@@ -432,7 +432,7 @@ public class EffectManager : MonoSingleton<EffectManager> {
 	public void SpawnCoinUseEff(Vector3 pos, CoinUseEffectType type) {
 
 		GameObject coinUseEff = null;
-		if (type == CoinUseEffectType.Coin)
+		if (type == CoinUseEffectType.CoinEffect)
 		{
 			coinUseEff = PoolManager.Pools ["Game"].Spawn (prefabCoinUseEff).gameObject;
 		}

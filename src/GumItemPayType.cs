@@ -1,0 +1,8 @@
+/// <summary>
+/// How a gum is unlocked.
+/// </summary>
+public enum GumItemPayType
+{
+    Coin,
+    Ad
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Names of flags kept in the local preferences.
+/// </summary>
+public enum LocalPrefsKey
+{
+    GDPR_SHOWN
+}

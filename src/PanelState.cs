@@ -1,0 +1,9 @@
+/// <summary>
+/// The screen UIManager.TurnOnPanel shows.
+/// </summary>
+public enum PanelState
+{
+    Lobby,
+    Result,
+    Game
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Timers kept by TimeManager.
+/// </summary>
+public enum TimeType
+{
+    CoinBonus
+}

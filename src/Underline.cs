@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A line under part of a price text: keeps the character range and shows its image only while
+/// the range is not empty.
+/// </summary>
+public class Underline : MonoBehaviour
+{
+    public Image lineImage;
+
+    public int start;
+    public int length;
+
+    public void SetRange(int start, int length)
+    {
+        this.start = Mathf.Max(0, start);
+        this.length = Mathf.Max(0, length);
+
+        Image image = lineImage != null ? lineImage : GetComponent<Image>();
+        if (image != null)
+        {
+            image.enabled = this.length > 0;
+        }
+    }
+}
