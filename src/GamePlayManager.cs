@@ -649,6 +649,13 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		UIManager.Instance.TurnOnPanel(PanelState.Result);
 
 		float waitSec = 1.0f;
+		UIManager.Instance.CountCatchedBirds();
+		if (UIManager.Instance.CountNoticeBird() > 0)
+		{
+			UIManager.Instance.birdNotice.SetActive(true);
+			UIManager.Instance.InstantiateNoticeBird();
+			waitSec = 3.0f;
+		}
 		StartCoroutine(processContinueResultFlow2(waitSec));
 	}
 
