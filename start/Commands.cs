@@ -117,10 +117,10 @@ public static class Commands
                 screen.AppendLine("  " + go.name + ": " + value.Replace("\n", " | "));
             }
         }
-        screen.Append(string.Format(CultureInfo.InvariantCulture, "wallet: coin {0}, ticket {1}, best {2} ft, levels {3}, gum {4}",
+        screen.Append(string.Format(CultureInfo.InvariantCulture, "wallet: coin {0}, ticket {1}, best {2} ft, levels {3}, gum {4}, sound {5}",
             GameDataManager.coin, GameDataManager.ticket,
             (int)(GameDataManager.highDistance * DataManager.Instance.DBDatas.header.ConstantFeetPerUnity),
-            string.Join("/", GameDataManager.upgradeLevels), GameDataManager.gumEquipIndex));
+            string.Join("/", GameDataManager.upgradeLevels), GameDataManager.gumEquipIndex, GameDataManager.isSoundOn ? "on" : "off"));
         return screen.ToString();
     }
 }
