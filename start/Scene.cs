@@ -422,7 +422,10 @@ public static class Scene
         // panels over the lobby
         ui.gumPanel = Obj("gumPanel", canvas.transform);
         GumPanel gum = Add<GumPanel>(ui.gumPanel);
-        Wire(Add<GumItem>(gum.gumItemPrefab), "OnClick");
+        GumItem gumItem = Add<GumItem>(gum.gumItemPrefab);
+        gumItem.priceText.transform.SetParent(gumItem.coinSet.transform, false);
+        gumItem.adCountText.transform.SetParent(gumItem.adSet.transform, false);
+        Wire(gumItem, "OnClick");
         ui.gumBackButton = Button<GumPanelBackButton>(canvas.transform).gameObject;
 
         ui.shopPanel = Obj("shopPanel", canvas.transform);
