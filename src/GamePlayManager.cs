@@ -160,6 +160,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		BgmManager.Instance.RefreshBgmVolume();
 
 		UIManager.Instance.TurnOnPanel(PanelState.Lobby);
+		UIManager.Instance.CheckAndShowRewardPopup();
 		skeletonAnimationPlayer.AnimationState.SetAnimation(0, "idle", true);
 		skeletonAnimationPlayer.skeleton.SetSkin(GameUtils.GetCurrentGumSkinName());
 
@@ -864,6 +865,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 				Debug.Log("=========== IsAppPause / " + IsAppPause + " // " + GameDataManager.Instance.IsFirstSession);
 
 				GameDataManager.SetSessionStartDateTimeString();
+				UIManager.Instance.CheckAndShowRewardPopup();
 
 				TimeSpan durationTimeSpan = DateTime.UtcNow - appPauseLastTime;
 				if (durationTimeSpan.TotalSeconds >= 10 * 60)

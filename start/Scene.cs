@@ -438,6 +438,7 @@ public static class Scene
         SettingPanel setting = ui.settingPanel.AddComponent<SettingPanel>();
         setting.soundToggleOn = Toggle<SoundToggleOn>(ui.settingPanel.transform);
         setting.soundToggleOff = Toggle<SoundToggleOff>(ui.settingPanel.transform);
+        setting.soundToggleOn.GetComponent<Toggle>().group = setting.soundToggleOff.GetComponent<Toggle>().group = ui.settingPanel.AddComponent<ToggleGroup>();
         Button<SettingCreditButton>(ui.settingPanel.transform);
         Button<SettingExitButton>(ui.settingPanel.transform);
         Button<SettingRatingButton>(ui.settingPanel.transform);
@@ -449,6 +450,7 @@ public static class Scene
         machine.spinButton = Button<TicketMachineSpinButton>(machine.transform);
         machine.spinButton.ticketMachinePanel = machine;
         machine.ticketSaleButton = Button<TicketSaleButton>(machine.transform).GetComponent<Button>();
+        Obj("TicketSaleLabel", machine.ticketSaleButton.transform).AddComponent<Text>().gameObject.AddComponent<LocalizedText>().localizedText = "TICKET_PACK_TITLE_1";
         Fill(machine);
         machine.ticketAnimator.SetTriggerEvent("Get", 0.3f, machine.IncreaseGetTicket);
         ui.ticketMachineBackButton = Button<TicketMachinePanelBackButton>(canvas.transform).gameObject;

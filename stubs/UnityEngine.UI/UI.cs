@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityEngine.UI (Graphic, Text, Image, RawImage, Selectable, Button, Toggle, Shadow, Outline): plain, for running the game's code without the engine.
+// Stand-in for the Unity engine's UnityEngine.UI (Graphic, Text, Image, RawImage, Selectable, Button, Toggle, ToggleGroup, Shadow, Outline): plain, for running the game's code without the engine.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -75,8 +75,19 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn = true;
+        ToggleGroup m_Group;
 
-        /// <summary>Setting it fires onValueChanged only when the value changes.</summary>
+        /// <summary>Joins the group (the scene's choice).</summary>
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set { m_Group = value; if (value != null) value.RegisterToggle(this); }
+        }
+
+        /// <summary>
+        /// Setting it fires onValueChanged only when the value changes. In a group, turning one on turns the others
+        /// off, and the last one on stays on unless the group allows switching off.
+        /// </summary>
         public bool isOn
         {
             get { return m_IsOn; }
@@ -84,7 +95,12 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                onValueChanged.Invoke(value);
+                if (m_Group != null && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this);
+                }
+                onValueChanged.Invoke(m_IsOn);
             }
         }
 
@@ -92,6 +108,25 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData)
         {
             if (IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    /// <summary>Toggles of which only one is on at a time.</summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+        readonly System.Collections.Generic.List<Toggle> toggles = new System.Collections.Generic.List<Toggle>();
+
+        public void RegisterToggle(Toggle toggle) { if (!toggles.Contains(toggle)) toggles.Add(toggle); }
+
+        public bool AnyTogglesOn() { return toggles.Exists(t => t.isOn); }
+
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in toggles.ToArray())
+            {
+                if (other != toggle) other.isOn = false;
+            }
         }
     }
 

@@ -56,7 +56,19 @@ namespace UnityEngine
         public void Play() { playing = clip != null; }
         public void Stop() { playing = false; }
 
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+        /// <summary>
+        /// As the engine does: a "One shot audio" object whose source plays the clip, destroyed when the clip is over
+        /// (a placeholder clip has no length, so at the end of the frame).
+        /// </summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.Play();
+            Object.Destroy(go);
+        }
     }
 
     /// <summary>
