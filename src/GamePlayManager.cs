@@ -455,6 +455,12 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 
 		yield return new WaitForSecondsRealtime(0.1f);
 
+		if (GameDataManager.isAutoAiming)
+		{
+			aimingDegree = 45;
+			firePower = SpecDataManager.GetMaxPower();
+		}
+
 		bool isOmg = false;
 		float bonusPowerRatio = 1f;
 		if (aimingDegree >= 87)
@@ -488,12 +494,6 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		float radians = (aimingDegree) * Mathf.Deg2Rad;
 		Vector2 degreeVector = (Vector2)(new Vector3(Mathf.Cos(radians), Mathf.Sin(radians)));
 
-
-		if (GameDataManager.isAutoAiming)
-		{
-			aimingDegree = 45;
-			firePower = SpecDataManager.GetMaxPower();
-		}
 
 		float powerRangeRatio = (firePower / SpecDataManager.GetMaxPower());
 		AppEventManager.PowerRange powerRange = AppEventManager.PowerRange.Full;
