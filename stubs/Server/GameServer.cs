@@ -4,9 +4,9 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace StandIn
@@ -58,10 +58,10 @@ namespace StandIn
                 return;
             }
             int port = args.Length > 1 ? int.Parse(args[1]) : 8080;
-            using (new GameServer(Path.GetFullPath(args[0]), port, Console.WriteLine))
+            using (GameServer server = new GameServer(Path.GetFullPath(args[0]), port, Console.WriteLine))
             {
-                Console.WriteLine("[server] serving " + args[0] + " on 127.0.0.1:" + port);
-                Task.Delay(-1).Wait();
+                Console.WriteLine("[server] serving " + args[0] + " on 127.0.0.1:" + port + " (Ctrl+C stops)");
+                server.app.WaitForShutdown();
             }
         }
     }
