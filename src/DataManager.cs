@@ -192,6 +192,7 @@ public class DataManager : MonoSingleton<DataManager>
 		{
 			// ReadLocalTables prefers this cached text over the bundled table on the next launch.
 			ObscuredPrefs.SetString("Table", www.text);
+			SaveFile(www.text);
 			ProcessData(www.text);
 		}
 	}

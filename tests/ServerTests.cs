@@ -36,6 +36,7 @@ public class ServerTests : IDisposable
         Report.Received -= Note;
         Settings.Set("HOSTS", "");
         Settings.Set("DEVICE_MODEL", "StandIn Phone");
+        Settings.Set("DATA_PATH", null);
         server.Dispose();
     }
 
@@ -112,8 +113,11 @@ public class ServerTests : IDisposable
         Assert.Equal(60, DataManager.Instance.DBDatas.upgrade.PowerUpgradeCostA0);
 
         Serve(2);
+        string project = Directory.CreateDirectory(Path.Combine(folder, "project", "Resources", "Tables")).Parent.Parent.FullName;
+        Settings.Set("DATA_PATH", project);
         Launch.Start(folder);
         Until(() => DataManager.Instance.DBDatas.upgrade.PowerUpgradeCostA0 == 600);
+        Assert.Matches("\"PowerUpgradeCostA0\": ?600", File.ReadAllText(Path.Combine(project, "Resources", "Tables", "MainTable.txt")));
         Assert.Single(Received("GET your_firebase_db.firebaseio.com/.json"));
         Launch.Run("quit");
 

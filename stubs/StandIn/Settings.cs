@@ -14,7 +14,7 @@ namespace StandIn
         public static string Get(string name, string fallback = null)
         {
             string value;
-            if (overrides.TryGetValue(name.ToUpperInvariant(), out value))
+            if (overrides.TryGetValue(name.ToUpperInvariant(), out value) && value != null)
             {
                 return value;
             }

@@ -97,7 +97,7 @@ namespace UnityEngine
 
         public static string dataPath
         {
-            get { return StandIn.Settings.Get("DATA_PATH", AppContext.BaseDirectory.TrimEnd('/', '\\')); }
+            get { return StandIn.Settings.Get("DATA_PATH", System.IO.Path.Combine(DataFolder.Path, "app")); }
         }
 
         public static void OpenURL(string url) { StandIn.Report.Service("url", url); }
