@@ -104,8 +104,8 @@ public static class Commands
         StringBuilder screen = new StringBuilder();
         screen.AppendLine("panel: " + UIManager.currentPanelState + "  state: " + GamePlayManager.currentPlayState);
         screen.AppendLine("on: " + string.Join(", ", typeof(UIManager).GetFields()
-            .Where(f => f.FieldType == typeof(GameObject) && f.Name.EndsWith("Panel") && ((GameObject)f.GetValue(ui)).activeInHierarchy)
-            .Select(f => f.Name)));
+            .Where(f => f.FieldType == typeof(GameObject) && (f.Name.EndsWith("Panel") || f.Name == "tutorialBoost") && ((GameObject)f.GetValue(ui)).activeInHierarchy)
+            .Select(f => f.Name)) + (EffectManager.Instance.purchaseBloker.activeInHierarchy ? ", purchase blocker" : ""));
         screen.AppendLine("popup: " + (ui.currentPopup == null ? "none" : ui.currentPopup.name.Replace("(Clone)", "")));
         foreach (GameObject go in EngineLoop.Objects.Where(o => o.activeInHierarchy))
         {
