@@ -35,7 +35,7 @@ public class ServerTests : IDisposable
     {
         Report.Received -= Note;
         Settings.Set("HOSTS", "");
-        Settings.Set("DEVICE_MODEL", "StandIn Phone");
+        Settings.Set("DEVICE_MODEL", null);
         Settings.Set("DATA_PATH", null);
         server.Dispose();
     }

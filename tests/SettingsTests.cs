@@ -19,12 +19,17 @@ public class SettingsTests
     /// <summary>Runs the commands; returns what the named service received meanwhile.</summary>
     static string Received(string service, params string[] commands)
     {
+        return Received(service, () => Launch.Run(commands));
+    }
+
+    static string Received(string service, Action run)
+    {
         string got = string.Empty;
         Action<string, string> received = (s, text) => got += s == service ? text + "\n" : "";
         Report.Received += received;
         try
         {
-            Launch.Run(commands);
+            run();
         }
         finally
         {
@@ -104,8 +109,7 @@ public class SettingsTests
         Assert.True(Social.localUser.authenticated);
         Assert.EndsWith("report 1 to leaderboard_best_distance\nshow\n", board);
 
-        board = Received("leaderboard", "tap StartButton", "wait 2", "press", "wait 1", "release", "wait 1", "press", "wait 1",
-            "release", "wait 5", "tap BoostButton", "wait 60");
+        board = Received("leaderboard", () => RoundTests.PlayRound());
         Assert.Equal(PanelState.Result, UIManager.currentPanelState);
         long best = (long)(GameDataManager.highDistance * DataManager.Instance.DBDatas.header.ConstantFeetPerUnity);
         Assert.True(best > 1);
@@ -129,7 +133,7 @@ public class SettingsTests
         }
         finally
         {
-            Settings.Set("LANGUAGE", "English");
+            Settings.Set("LANGUAGE", null);
         }
     }
 
