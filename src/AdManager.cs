@@ -157,16 +157,10 @@ public class AdManager : MonoSingleton<AdManager>
     /// </summary>
     public void OnRewardGumShop()
     {
-        int index = tempGumIndex;
-        if (index < 0 || index >= GameDataManager.gumAdRemainCountArr.Length)
+        GameDataManager.gumAdRemainCountArr[tempGumIndex]--;
+        if (GameDataManager.gumAdRemainCountArr[tempGumIndex] == 0)
         {
-            return;
-        }
-
-        GameDataManager.gumAdRemainCountArr[index] = Mathf.Max(0, GameDataManager.gumAdRemainCountArr[index] - 1);
-        if (GameDataManager.gumAdRemainCountArr[index] == 0)
-        {
-            GameDataManager.gumPossessArr[index] = 1;
+            GameDataManager.gumPossessArr[tempGumIndex] = 1;
         }
 
         UIManager.Instance.gumPanel.GetComponent<GumPanel>().RefreshGumItems();

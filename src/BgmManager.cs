@@ -25,7 +25,7 @@ public class BgmManager : MonoSingleton<BgmManager>
     void Start()
     {
         // The lobby tune plays from launch until the first flight.
-        if (Source.isPlaying == false)
+        if (audioSource.isPlaying == false)
         {
             PlayBgm3();
         }
@@ -57,40 +57,20 @@ public class BgmManager : MonoSingleton<BgmManager>
 
     public void StopBgm()
     {
-        Source.Stop();
+        audioSource.Stop();
     }
 
     public void RefreshBgmVolume()
     {
-        Source.volume = GameDataManager.isSoundOn ? 1f : 0f;
+        audioSource.volume = GameDataManager.isSoundOn ? 1f : 0f;
     }
 
     private void PlayBgm(AudioClip clip, bool loop)
     {
-        AudioSource source = Source;
-        source.Stop();
-        source.clip = clip;
-        source.loop = loop;
+        audioSource.Stop();
+        audioSource.clip = clip;
+        audioSource.loop = loop;
         RefreshBgmVolume();
-        source.Play();
-    }
-
-    /// <summary>
-    /// The assigned source, else one on this object (added if there is none).
-    /// </summary>
-    private AudioSource Source
-    {
-        get
-        {
-            if (audioSource == null)
-            {
-                audioSource = GetComponent<AudioSource>();
-            }
-            if (audioSource == null)
-            {
-                audioSource = gameObject.AddComponent<AudioSource>();
-            }
-            return audioSource;
-        }
+        audioSource.Play();
     }
 }

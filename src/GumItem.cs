@@ -20,9 +20,6 @@ public class GumItem : MonoBehaviour
     public GameObject possessMark;
     public GameObject inactiveCover;
 
-    public Color activeColor = Color.white;
-    public Color inactiveColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-
     public GumItemState state;
     public GumItemPayType payType;
     public int index;
@@ -39,15 +36,14 @@ public class GumItem : MonoBehaviour
         nameText.text = SpecDataManager.GetGumName(index);
         descText.text = SpecDataManager.GetGumDesc(index);
         iconImage.sprite = SpriteManager.Instance.GetGumIconSpr(index);
-        iconImage.color = state == GumItemState.Inactive ? inactiveColor : activeColor;
 
         // An owned gum shows neither its price nor its ad count.
         bool owned = state == GumItemState.Possess || state == GumItemState.Equip;
-        SetActive(coinSet, owned == false && payType == GumItemPayType.Coin);
-        SetActive(adSet, owned == false && payType == GumItemPayType.Ad);
-        SetActive(equipMark, state == GumItemState.Equip);
-        SetActive(possessMark, state == GumItemState.Possess);
-        SetActive(inactiveCover, state == GumItemState.Inactive);
+        coinSet.SetActive(owned == false && payType == GumItemPayType.Coin);
+        adSet.SetActive(owned == false && payType == GumItemPayType.Ad);
+        equipMark.SetActive(state == GumItemState.Equip);
+        possessMark.SetActive(state == GumItemState.Possess);
+        inactiveCover.SetActive(state == GumItemState.Inactive);
 
         priceText.text = GameUtils.GetThousandCommaText(SpecDataManager.getGumPrice(index));
         adCountText.text = GameDataManager.gumAdRemainCountArr[index].ToString();
@@ -55,8 +51,7 @@ public class GumItem : MonoBehaviour
     }
 
     /// <summary>
-    /// GUM_STATE_LOCKED, _BUY, _AD, _OWNED or _EQUIPPED from the text table; the state's name when
-    /// the table lacks the key.
+    /// GUM_STATE_LOCKED, _BUY, _AD, _OWNED or _EQUIPPED from the text table.
     /// </summary>
     private string GetStateText()
     {
@@ -77,8 +72,7 @@ public class GumItem : MonoBehaviour
                 break;
         }
 
-        string text = LocalizationText.GetText(key);
-        return string.IsNullOrEmpty(text) ? state.ToString() : text;
+        return LocalizationText.GetText(key);
     }
 
     public void OnClick()
@@ -105,18 +99,11 @@ public class GumItem : MonoBehaviour
     }
 
     /// <summary>
-    /// The wallet is checked again, since it may have changed since the panel was drawn. The lobby
-    /// saves the purchase.
+    /// An Active coin gum is one the wallet covers. The lobby saves the purchase.
     /// </summary>
     private void BuyWithCoin()
     {
-        int price = SpecDataManager.getGumPrice(index);
-        if (GameDataManager.coin < price)
-        {
-            return;
-        }
-
-        GameDataManager.coin -= price;
+        GameDataManager.coin -= SpecDataManager.getGumPrice(index);
         GameDataManager.gumPossessArr[index] = 1;
         EffectManager.Instance.SpawnCoinUseEff(transform.position, CoinUseEffectType.CoinEffect);
 
@@ -128,18 +115,9 @@ public class GumItem : MonoBehaviour
     /// </summary>
     private void Equip()
     {
-        int before = GameDataManager.gumEquipIndex;
-        AppEventManager.Instance.SendAppEventGumChanged(before, index);
+        AppEventManager.Instance.SendAppEventGumChanged(GameDataManager.gumEquipIndex, index);
         GameDataManager.gumEquipIndex = index;
 
         panel.RefreshGumItems();
-    }
-
-    private static void SetActive(GameObject go, bool active)
-    {
-        if (go != null)
-        {
-            go.SetActive(active);
-        }
     }
 }

@@ -15,10 +15,7 @@ public class IconNew : MonoBehaviour
 
     public void Refresh()
     {
-        if (newMark != null)
-        {
-            newMark.SetActive(HasGumToGet());
-        }
+        newMark.SetActive(HasGumToGet());
     }
 
     static bool HasGumToGet()

@@ -14,13 +14,8 @@ public class Underline : MonoBehaviour
 
     public void SetRange(int start, int length)
     {
-        this.start = Mathf.Max(0, start);
-        this.length = Mathf.Max(0, length);
-
-        Image image = lineImage != null ? lineImage : GetComponent<Image>();
-        if (image != null)
-        {
-            image.enabled = this.length > 0;
-        }
+        this.start = start;
+        this.length = length;
+        lineImage.enabled = length > 0;
     }
 }

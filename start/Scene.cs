@@ -108,11 +108,6 @@ public static class Scene
         return c;
     }
 
-    static T Prefab<T>(string name) where T : Component
-    {
-        return Obj(name, prefabs).AddComponent<T>();
-    }
-
     static GameObject Prefab(string name)
     {
         return Obj(name, prefabs);
@@ -176,19 +171,26 @@ public static class Scene
     /// </summary>
     public static T Button<T>(Transform parent, string handler = "OnClick") where T : Component
     {
-        GameObject go = Obj(typeof(T).Name + (handler == "OnClick" ? "" : "." + handler), parent);
-        Button button = go.AddComponent<Button>();
-        T c = Add<T>(go);
-        button.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), c, handler));
+        T c = Add<T>(Obj(ButtonName(typeof(T), handler), parent));
+        Listen(c.gameObject, c, handler);
         return c;
     }
 
     /// <summary>
     /// A child button that runs a handler of the target (a popup's OnClickClose, a panel's OnClickProduct1, ...).
     /// </summary>
-    public static Button Wire(Component target, string handler, Transform parent = null)
+    public static Button Wire(Component target, string handler)
     {
-        GameObject go = Obj(target.GetType().Name + (handler == "OnClick" ? "" : "." + handler), parent ?? target.transform);
+        return Listen(Obj(ButtonName(target.GetType(), handler), target.transform), target, handler);
+    }
+
+    static string ButtonName(Type type, string handler)
+    {
+        return type.Name + (handler == "OnClick" ? "" : "." + handler);
+    }
+
+    static Button Listen(GameObject go, Component target, string handler)
+    {
         Button button = go.AddComponent<Button>();
         button.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, handler));
         return button;

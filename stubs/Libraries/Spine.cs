@@ -42,12 +42,6 @@ namespace Spine
             return track.Count > 0 ? track[0] : null;
         }
 
-        /// <summary>The name of the animation playing on track 0, or null.</summary>
-        public string CurrentAnimation
-        {
-            get { TrackEntry e = GetCurrent(0); return e == null ? null : e.Name; }
-        }
-
         public void Update(float delta)
         {
             foreach (List<TrackEntry> track in tracks.Values)

@@ -99,7 +99,6 @@ namespace UnityEngine.Purchasing
 
         public Product[] all { get { return products; } }
 
-        public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
 
         public Product WithStoreSpecificID(string id)
         {

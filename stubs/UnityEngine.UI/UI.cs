@@ -16,7 +16,6 @@ namespace UnityEngine.UI
     {
         public string text = string.Empty;
         public Font font;
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -133,7 +132,6 @@ namespace UnityEngine.UI
     public class Shadow : MonoBehaviour
     {
         public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance = new Vector2(1f, -1f);
     }
 
     public class Outline : Shadow { }

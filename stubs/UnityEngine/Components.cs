@@ -48,7 +48,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         bool playing;
 
         public bool isPlaying { get { return playing; } }

@@ -15,11 +15,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly int id = ++lastId;
         static int lastId;
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         public virtual string name
         {
             get { return objectName; }
@@ -87,18 +82,6 @@ namespace UnityEngine
             {
                 EngineLoop.ScheduleDestroy(obj, t);
             }
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-            {
-                EngineLoop.DestroyNow(obj);
-            }
-        }
-
-        public static void DontDestroyOnLoad(Object obj)
-        {
         }
 
         public static Object FindObjectOfType(Type type)
@@ -359,11 +342,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -380,30 +358,12 @@ namespace UnityEngine
             }
             return Coroutines.Start(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     /// <summary>
     /// Positions, rotations about z and scales compose through the parents.
     /// </summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
@@ -415,26 +375,6 @@ namespace UnityEngine
         {
             get { return parentTransform; }
             set { SetParent(value); }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToList().GetEnumerator();
-        }
-
-        public Transform root
-        {
-            get { return parentTransform == null ? this : parentTransform.root; }
         }
 
         public void SetParent(Transform newParent)
@@ -483,15 +423,6 @@ namespace UnityEngine
             {
                 parentTransform.children.Remove(this);
                 parentTransform.children.Add(this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (parentTransform != null)
-            {
-                parentTransform.children.Remove(this);
-                parentTransform.children.Insert(0, this);
             }
         }
 
@@ -565,16 +496,6 @@ namespace UnityEngine
         {
             position = position + Rotate(translation, eulerAngles.z);
         }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            localEulerAngles = localEulerAngles + new Vector3(x, y, z);
-        }
     }
 
     public class RectTransform : Transform
@@ -586,7 +507,6 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
@@ -791,11 +711,6 @@ namespace UnityEngine
         {
             get { return unscaledTime; }
         }
-
-        public static float fixedTime
-        {
-            get { return time; }
-        }
     }
 
     public enum KeyCode
@@ -815,8 +730,6 @@ namespace UnityEngine
         static bool pendingHeld, held, wasHeld;
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-
-        public static Vector3 mousePosition;
 
         public static bool GetMouseButtonDown(int button)
         {
@@ -867,9 +780,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 10f;
-        public bool orthographic = true;
-        public float fieldOfView = 60f;
 
         public static Camera main
         {

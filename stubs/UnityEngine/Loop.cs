@@ -25,7 +25,6 @@ namespace StandIn
         public static event Action Updating;
         public static bool QuitRequested;
         public static int ExceptionCount;
-        public static Exception LastException;
 
         public static GameObject[] Objects
         {
@@ -163,10 +162,6 @@ namespace StandIn
 
         internal static void EnabledChanged(MonoBehaviour mb, bool value)
         {
-            if (!mb.awoken && value)
-            {
-                return;
-            }
             if (!mb.awoken)
             {
                 return;
@@ -222,7 +217,6 @@ namespace StandIn
         internal static void LogException(Exception e)
         {
             ExceptionCount++;
-            LastException = e;
             Console.Error.WriteLine("Exception: " + e);
         }
 
@@ -436,7 +430,6 @@ namespace StandIn
             fixedAccumulator = 0f;
             QuitRequested = false;
             ExceptionCount = 0;
-            LastException = null;
         }
     }
 }
