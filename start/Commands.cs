@@ -60,6 +60,7 @@ public static class Commands
 
     /// <summary>
     /// Touches the n-th UI object of that name that is on screen: pointer down and up, then its button or toggle.
+    /// While a popup is open, only what is inside it can be touched.
     /// </summary>
     static string Tap(string name, int n)
     {
@@ -67,6 +68,12 @@ public static class Commands
         if (target == null)
         {
             return "nothing named " + name + " is on screen";
+        }
+        GameObject popup = UIManager.Instance.currentPopup;
+        if (popup != null && target.GetComponentInParent<Popup>()?.gameObject != popup)
+        {
+            // The open popup's background covers the screen and takes every other touch.
+            return name + " is behind the open " + popup.name.Replace("(Clone)", "");
         }
         foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
         {
