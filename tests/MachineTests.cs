@@ -88,17 +88,18 @@ public class MachineTests
     [Fact]
     public void LuckyBoxPaysOnlyOnceThreeHoursHavePassed()
     {
-        LaunchToLobby();
+        string folder = Launch.NewDataFolder();
+        LaunchToLobby(folder);
         string running = Launch.Run("tap LuckyBoxButton", "wait 1", "tap PopupLuckyBox.OnClickGet", "show");
         Assert.Matches("getButtonText: Opens in (03:00:00|02:59:5)", running);
         Assert.Contains("popup: PopupLuckyBox", running);
         Assert.Equal(300, GameDataManager.coin);
 
-        // Three hours pass while the app runs.
-        Launch.Run("tap PopupLuckyBox.OnClickClose");
-        SetCoinBonusBack(3 * 60 * 60 + 1);
-        TimeManager.Instance.Init();
+        // The player comes back four hours later: the box is open and no time-away reward covers it.
+        SetCoinBonusBack(4 * 60 * 60);
+        LaunchToLobby(folder);
         string open = Launch.Run("wait 1", "show", "tap LuckyBoxButton", "tap PopupLuckyBox.OnClickGet", "show");
+        Assert.Contains("popup: none", open);
         Assert.Contains("remainTimeText: OPEN", open);
         Assert.Contains("popup: PopupLuckyBoxReward", open);
 
@@ -119,7 +120,7 @@ public class MachineTests
         LaunchToLobby(folder);
         Assert.Contains("popup: none", Launch.Run("pause", "resume", "wait 1", "show"));
 
-        SetCoinBonusBack(60 * 60);
+        SetCoinBonusBack(13 * 60 * 60);
         LaunchToLobby(folder);
         string screen = Launch.Run("show");
         Assert.Contains("popup: PopupReward", screen);
@@ -131,7 +132,7 @@ public class MachineTests
         Assert.InRange(TimeManager.Instance.GetGapTimeSec(TimeType.CoinBonus), 0, 10);
 
         // Away again, in the background this time.
-        SetCoinBonusBack(60 * 60);
+        SetCoinBonusBack(13 * 60 * 60);
         TimeManager.Instance.Init();
         Assert.Contains("popup: PopupReward", Launch.Run("pause", "resume", "wait 1", "show"));
         Assert.Equal(0, EngineLoop.ExceptionCount);
