@@ -104,6 +104,7 @@ public class GumItem : MonoBehaviour
     private void BuyWithCoin()
     {
         GameDataManager.coin -= SpecDataManager.getGumPrice(index);
+        UIManager.Instance.RefreshUpgradeButtons();
         GameDataManager.gumPossessArr[index] = 1;
         EffectManager.Instance.SpawnCoinUseEff(transform.position, CoinUseEffectType.CoinEffect);
 

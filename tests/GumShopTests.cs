@@ -30,13 +30,15 @@ public class GumShopTests
     public void BuyingACoinGumThenTappingItAgainEquipsIt()
     {
         OpenShop(true);
+        // The shop is drawn for a rich wallet that holds only the gum's price, so the buy leaves no coins for an upgrade.
+        GameDataManager.coin = SpecDataManager.getGumPrice(1);
         long coin = GameDataManager.coin;
         string screen = Launch.Run("show");
         Assert.Contains("nameText: Strawberry Gum", screen);
         Assert.Contains("priceText: " + GameUtils.GetThousandCommaText(SpecDataManager.getGumPrice(1)), screen);
         Assert.Contains("stateText: Watch an ad", screen);
 
-        Launch.Run("tap GumItem 2");
+        Assert.Contains("ScaleButtonPriceOff", Launch.Run("tap GumItem 2", "show"));
         Assert.Equal(coin - SpecDataManager.getGumPrice(1), GameDataManager.coin);
         Assert.Equal(1, GameDataManager.gumPossessArr[1]);
         Assert.Equal(GumItemState.Possess, Item(2).state);
