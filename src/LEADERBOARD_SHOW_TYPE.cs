@@ -1,8 +1,7 @@
 /// <summary>
-/// Which leaderboard view to open: the game's own board or the list of all boards.
+/// Which leaderboard view to open: the game's own board.
 /// </summary>
 public enum LEADERBOARD_SHOW_TYPE
 {
-    SPECIFIC,
-    ALL
+    SPECIFIC
 }

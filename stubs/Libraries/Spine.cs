@@ -36,12 +36,6 @@ namespace Spine
             return entry;
         }
 
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            List<TrackEntry> track = Track(trackIndex);
-            return track.Count > 0 ? track[0] : null;
-        }
-
         public void Update(float delta)
         {
             foreach (List<TrackEntry> track in tracks.Values)
