@@ -381,6 +381,7 @@ public class EffectManager : MonoSingleton<EffectManager> {
 	/// </summary>
 	IEnumerator processSpawnAllJackPotCoinEff(int earnedCoin) {
 		currentEarnedCoinEffectType = EarnedCoinEffectType.EarnedCoinEffct;
+		isTicketMachine = false;
 
 		int dividedCoin = earnedCoin / 10;
 		int remains = earnedCoin % 10;

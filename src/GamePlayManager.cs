@@ -676,6 +676,11 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		else
 			AppEventManager.Instance.SendAppEventInitialLaunchFunnel(funnelStep, AppEventManager.InitialLaunchFunnelParameter.Null);
 
+		// The time-away reward popup may have opened on a return while the birds were counted.
+		while (UIManager.Instance.currentPopup != null)
+		{
+			yield return null;
+		}
 
 		UIManager.Instance.TurnOnPopup(PopupType.GameReward);
 	}

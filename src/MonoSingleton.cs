@@ -20,6 +20,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
                 if (m_Instance == null)
                 {
                     Debug.LogError("No instance of " + typeof(T));
+                    return null;
                 }
 
                 // Init runs once per cached instance, whether Awake or Instance caches it first.

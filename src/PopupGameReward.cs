@@ -103,7 +103,6 @@ public class PopupGameReward : Popup
     {
         Debug.Log("OnClickClose 1");
         OnClickGet();
-        GamePlayManager.Instance.ContinueResultFlow3();
         base.OnClickClose();
     }
 }

@@ -44,8 +44,8 @@ public class TicketMachineSpinButton : ButtonBase, IPointerDownHandler, IPointer
 
 	public void SetButtonState(ButtonState state)
 	{
-		// Pressed and Off are cleared first. On is never cleared here, so objOn stays active once
-		// it has been shown.
+		// Every look is cleared first, so only the one for the new state shows.
+		objOn.SetActive(false);
 		objPressed.SetActive(false);
 		objOff.SetActive(false);
 

@@ -194,21 +194,30 @@ public class UIManager : MonoSingleton<UIManager>
         if (GameDataManager.isShopOpened == false && GameDataManager.isTicketPurchased == false && GameDataManager.playCountForPackagePopup >= 20)
         {
             PopupAdPassTicket popup = (PopupAdPassTicket)TurnOnPopup(PopupType.AdPassTicket);
-            popup.Init(4);
+            if (popup != null)
+            {
+                popup.Init(4);
+            }
             
             isChecked = true;
         }
         else if (GameDataManager.isShopOpened == true && GameDataManager.isTicketPurchased == false && GameDataManager.playCountForPackagePopup >= 20)
         {
             PopupAdPassTicket popup = (PopupAdPassTicket)TurnOnPopup(PopupType.AdPassTicket);
-            popup.Init(5);
+            if (popup != null)
+            {
+                popup.Init(5);
+            }
             
             isChecked = true;
         }
         else if (GameDataManager.isTicketPurchased == true && GameDataManager.ticket <= 20 && GameDataManager.playCountForPackagePopup >= 20)
         {
             PopupAdPassTicket popup = (PopupAdPassTicket)TurnOnPopup(PopupType.AdPassTicket);
-            popup.Init(6);
+            if (popup != null)
+            {
+                popup.Init(6);
+            }
             
             isChecked = true;
         }
@@ -646,12 +655,14 @@ public class UIManager : MonoSingleton<UIManager>
         gumPanel.SetActive(false);
         shopPanel.SetActive(false);
         settingPanel.SetActive(false);
+        ticketMachinePanel.SetActive(false);
         tutorialPanel.SetActive(false);
 
         for (int i = 0; i < popups.Length; i++)
         {
             popups[i].SetActive(false);
         }
+        currentPopup = null;
 
         popupBackground.SetActive(false);
         lowLayerPopupBackground.SetActive(false);

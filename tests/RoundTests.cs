@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -76,6 +78,38 @@ public class RoundTests
         Assert.Equal(1, GameDataManager.totalPlayCount);
         Assert.Equal(PanelState.Lobby, UIManager.currentPanelState);
         Assert.Contains("popup: PopupInfo", screen);
+        Assert.Equal(0, EngineLoop.ExceptionCount);
+    }
+
+    /// <summary>
+    /// The player comes back to the app thirteen hours after the last coin bonus.
+    /// </summary>
+    static void ComeBackAfterThirteenHours()
+    {
+        ObscuredPrefs.SetInt("CoinBonusTick", GameUtils.ConvertToTimestamp(DateTime.UtcNow) - 13 * 60 * 60);
+        TimeManager.Instance.Init();
+        Launch.Run("pause", "resume", "wait 0.1");
+    }
+
+    [Fact]
+    public void ATimeAwayRewardOnTheResultScreenHoldsUpNeitherTheGameRewardNorTheLobby()
+    {
+        Lobby();
+        Launch.Run("tap StartButton", "wait 1.5", "press", "wait 1.2", "release");
+        for (int i = 0; i < 240 && UIManager.currentPanelState != PanelState.Result; i++)
+        {
+            Launch.Run(UIManager.Instance.tutorialBoost.activeInHierarchy ? "tap BoostButton" : "wait 0.5");
+        }
+
+        // Back while the birds are counted: the game reward opens once the time-away reward is taken.
+        ComeBackAfterThirteenHours();
+        Assert.Contains("popup: PopupReward", Launch.Run("wait 15", "show"));
+        Assert.Contains("popup: PopupGameReward", Launch.Run("tap PopupReward.OnClickGet", "wait 1", "show"));
+
+        // Back between the game reward's Get and the lobby: the lobby's popups still open.
+        Launch.Run("tap PopupGameReward.OnClickGet");
+        ComeBackAfterThirteenHours();
+        Assert.Contains("popup: PopupInfo", Launch.Run("wait 5", "show"));
         Assert.Equal(0, EngineLoop.ExceptionCount);
     }
 
