@@ -18,7 +18,7 @@ public class MachineTests
     }
 
     /// <summary>The stored coin-bonus time, set that many seconds back.</summary>
-    static void SetCoinBonusBack(int seconds)
+    internal static void SetCoinBonusBack(int seconds)
     {
         ObscuredPrefs.SetInt("CoinBonusTick", GameUtils.ConvertToTimestamp(DateTime.UtcNow) - seconds);
     }

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using CodeStage.AntiCheat.ObscuredTypes;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -86,7 +84,7 @@ public class RoundTests
     /// </summary>
     static void ComeBackAfterThirteenHours()
     {
-        ObscuredPrefs.SetInt("CoinBonusTick", GameUtils.ConvertToTimestamp(DateTime.UtcNow) - 13 * 60 * 60);
+        MachineTests.SetCoinBonusBack(13 * 60 * 60);
         TimeManager.Instance.Init();
         Launch.Run("pause", "resume", "wait 0.1");
     }
