@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Ticket machine, lucky box and the time-away reward (J11, J12, J13).
+/// Ticket machine, lucky box and the time-away reward.
 /// </summary>
 public class MachineTests
 {

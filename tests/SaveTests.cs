@@ -6,7 +6,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J18 save and restore, J19 reminders, J23 cheats: through the start's scene, no server.</summary>
+/// <summary>Save and restore, reminders, cheats: through the start's scene, no server.</summary>
 public class SaveTests : IDisposable
 {
     readonly List<string> notifications = new List<string>();

@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>J20 analytics and their chat mirror, J21 the game server log, J22 remote tables: against the server stand-in.</summary>
+/// <summary>Analytics and their chat mirror, the game server log, remote tables: against the server stand-in.</summary>
 public class ServerTests : IDisposable
 {
     readonly List<string> received = new List<string>();

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Settings and sound, ranking, rating, credit and exit, English and Korean texts, cross promotion (J14..J17).
+/// Settings and sound, ranking, rating, credit and exit, English and Korean texts, cross promotion.
 /// </summary>
 public class SettingsTests
 {
