@@ -66,8 +66,7 @@ public class AdManager : MonoSingleton<AdManager>
             AppEventManager.m_TempBox.adPlacement = type;
             AppEventManager.Instance.SendAppEventAdRewardWatchingCompleted();
 
-            int funnelStep = 5;
-            AppEventManager.Instance.SendAppEventInitialLaunchFunnel(funnelStep, AppEventManager.InitialLaunchFunnelParameter.Null);
+            AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._04_3RewardAdWatchingCompleted, AppEventManager.InitialLaunchFunnelParameter.Null);
 
             GiveReward(type);
 
@@ -198,8 +197,7 @@ public class AdManager : MonoSingleton<AdManager>
             AppEventManager.Instance.SendAppEventInterstitialWatchingCompleted();
 
             AppEventManager.m_TempBox.interstitialShowCountForInitialFunnel++;
-            int funnelStep = 8;
-            AppEventManager.Instance.SendAppEventInitialLaunchFunnel(funnelStep, AppEventManager.InitialLaunchFunnelParameter.Interstitial);
+            AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._97InterstitialPlayed, AppEventManager.InitialLaunchFunnelParameter.Interstitial);
         });
     }
 }

@@ -149,10 +149,8 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		}
 		GameDataManager.SetSessionStartDateTimeString();
 
-		int funnelStep = 0;
-		AppEventManager.Instance.SendAppEventInitialLaunchFunnel(funnelStep, AppEventManager.InitialLaunchFunnelParameter.Null);
-		funnelStep = 1;
-		AppEventManager.Instance.SendAppEventInitialLaunchFunnel(funnelStep, AppEventManager.InitialLaunchFunnelParameter.Null);
+		AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._01AppLaunched, AppEventManager.InitialLaunchFunnelParameter.Null);
+		AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._02TitleScreenIsDisplayed, AppEventManager.InitialLaunchFunnelParameter.Null);
 
 
 		LocalDataManager.Init_USER_INFO();
@@ -196,7 +194,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 
 		AppEventManager.m_TempBox.countBoostUsed = 0;
 
-		int funnelStep = 2;
+		int funnelStep = (int)AppEventManager.InitialLaunchFunnelSteps._03GameStartButtonClicked;
 		if (AppEventManager.Instance.CheckContainInitialFunnelStep(funnelStep) == true)
 			SendGameStartedInitialFunnel();
 		else
@@ -670,7 +668,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		yield return StartCoroutine(UIManager.Instance.processInstantiateBirdResults());
 		UIManager.Instance.DestroyBirdResults();
 
-		int funnelStep = 3;
+		int funnelStep = (int)AppEventManager.InitialLaunchFunnelSteps._04FirstPlayFinished;
 		if (AppEventManager.Instance.CheckContainInitialFunnelStep(funnelStep) == true)
 			SendGameEndedInitialFunnel();
 		else
@@ -893,8 +891,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 			return;
 		if (GameDataManager.Instance.IsFirstSession == false)
 			return;
-		int funnelStep = 9;
-		AppEventManager.Instance.SendAppEventInitialLaunchFunnel(funnelStep, AppEventManager.InitialLaunchFunnelParameter.Null);
+		AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._98GameStarted, AppEventManager.InitialLaunchFunnelParameter.Null);
 	}
 	void SendGameEndedInitialFunnel()
 	{
@@ -902,8 +899,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 			return;
 		if (GameDataManager.Instance.IsFirstSession == false)
 			return;
-		int funnelStep = 10;
-		AppEventManager.Instance.SendAppEventInitialLaunchFunnel(funnelStep, AppEventManager.InitialLaunchFunnelParameter.Null);
+		AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._99GameEnded, AppEventManager.InitialLaunchFunnelParameter.Null);
 	}
 
 

@@ -64,8 +64,7 @@ public class PopupGameReward : Popup
         AppEventManager.Instance.SendAppEventGameEnded(rewardCoin, false);
         GamePlayManager.Instance.ContinueResultFlow3();
 
-        int progress = 6;
-        AppEventManager.Instance.SendAppEventInitialLaunchFunnel(progress, AppEventManager.InitialLaunchFunnelParameter.Null, 0);
+        AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._05RewardClaimButtonClicked, AppEventManager.InitialLaunchFunnelParameter.Null, 0);
         base.OnClickClose();
     }
 
@@ -84,8 +83,7 @@ public class PopupGameReward : Popup
         }
         else
         {
-            int progress = 4;
-            AppEventManager.Instance.SendAppEventInitialLaunchFunnel(progress, AppEventManager.InitialLaunchFunnelParameter.Null, 0);
+            AppEventManager.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._04_2RewardAdButtonClicked, AppEventManager.InitialLaunchFunnelParameter.Null, 0);
             AdManager.Instance.ShowRewardAVIAd(AdRewardType.GameDoubleCoin, DoAfterAd);
         }
     }

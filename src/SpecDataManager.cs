@@ -52,9 +52,7 @@ public class SpecDataManager : MonoBehaviour
 
     public static void Upgrade(int upgradeIndex)
     {
-        int chapterId = 7;
-      
-        MonoSingleton<AppEventManager>.Instance.SendAppEventInitialLaunchFunnel(chapterId, AppEventManager.InitialLaunchFunnelParameter.Upgrade, upgradeIndex);
+        MonoSingleton<AppEventManager>.Instance.SendAppEventInitialLaunchFunnel((int)AppEventManager.InitialLaunchFunnelSteps._06FirstUpgradeCompleted, AppEventManager.InitialLaunchFunnelParameter.Upgrade, upgradeIndex);
         MonoSingleton<AppEventManager>.Instance.SendAppEventUpgradeCompleted(upgradeIndex, AppEventManager.CostType.Coin);
 
         // The price is read at the current level before the level is raised, so swapping these two
