@@ -50,7 +50,7 @@ public class Bird : MonoBehaviour {
 
         // Indices 8, 9 and 26 to 30 start Idle, so Update never moves them. All others start in
         // Move.
-        if (birdIndex != 8 && birdIndex != 9 && birdIndex != 26 && birdIndex != 27 && birdIndex != 28 && birdIndex != 29 && birdIndex != 30)
+        if (birdIndex != GameUtils.weightKind && birdIndex != 9 && birdIndex != GameUtils.coinKind && birdIndex != GameUtils.springKind && birdIndex != GameUtils.cloudKind && birdIndex != GameUtils.bubbleKind && birdIndex != GameUtils.bigBubbleKind)
         {
             SetBirdState(BirdState.Move);
         }
@@ -74,7 +74,7 @@ public class Bird : MonoBehaviour {
 
         float varWidth = 1f;
         // Index 28 is stretched five times wider on x only.
-        if (index == 28)
+        if (index == GameUtils.cloudKind)
         {
             varWidth = 5f;
         }
@@ -165,7 +165,7 @@ public class Bird : MonoBehaviour {
             {                
                 parentMap.birds.Remove(this.gameObject);
 
-                if (birdIndex != 26 && birdIndex != 27)
+                if (birdIndex != GameUtils.coinKind && birdIndex != GameUtils.springKind)
                 {
                     ShowDamageAni();
                     SetBirdState(BirdState.Idle);
@@ -197,7 +197,7 @@ public class Bird : MonoBehaviour {
         // Movement also needs the global Fly state, and index 25 never moves even in Move state.
         if (GameDefine.enableBirdMove && currentBirdState == BirdState.Move 
             && GamePlayManager.currentPlayState == PlayerState.Fly
-            && birdIndex != 8 && birdIndex != 25)
+            && birdIndex != GameUtils.weightKind && birdIndex != GameUtils.heavyWeightKind)
         {
             transform.Translate(vec * Time.deltaTime * speed);
         }

@@ -209,7 +209,7 @@ public class BulletGum : MonoBehaviour {
     public void AddBird(Bird bird)
     {
         // 0. 코인 
-        if(bird.birdIndex == 26)
+        if(bird.birdIndex == GameUtils.coinKind)
         {
             MonoSingleton<SoundManager>.Instance.PlaySound(SoundType.sfx_get_coin);
             GameDataManager.inCoin += 1;
@@ -223,7 +223,7 @@ public class BulletGum : MonoBehaviour {
             return;
         }
         // 1. 스프링 
-        else if (bird.birdIndex == 27)
+        else if (bird.birdIndex == GameUtils.springKind)
         {            
             // Disabling the collider makes the same spring fire only once while it stays on the
             // map.
@@ -235,7 +235,7 @@ public class BulletGum : MonoBehaviour {
             return;
         }
         // 2. 버블 
-        else if(bird.birdIndex >= 29 && bird.birdIndex <= 30)
+        else if(bird.birdIndex >= GameUtils.bubbleKind && bird.birdIndex <= GameUtils.bigBubbleKind)
         {
             MonoSingleton<SoundManager>.Instance.PlaySound(SoundType.sfx_bubble);
 
@@ -251,15 +251,15 @@ public class BulletGum : MonoBehaviour {
         {
             // 3. 오리, 버블은 소리 다르게 
             
-            if(bird.birdIndex != 8 && bird.birdIndex != 25)
+            if(bird.birdIndex != GameUtils.weightKind && bird.birdIndex != GameUtils.heavyWeightKind)
             {
                 MonoSingleton<SoundManager>.Instance.PlaySound(SoundType.sfx_get);            
             }
-            else if(bird.birdIndex == 8)
+            else if(bird.birdIndex == GameUtils.weightKind)
             {
                 weightCount += 1;
             }
-            else if (bird.birdIndex == 25)
+            else if (bird.birdIndex == GameUtils.heavyWeightKind)
             {
                 weightCount += 2;
             }        
@@ -307,7 +307,7 @@ public class BulletGum : MonoBehaviour {
     void OnTriggerEnter2D(Collider2D coll)
     {
         // Index 28 is ignored. Every trigger entering the gum is expected to carry a Bird.
-        if(coll.GetComponent<Bird>().birdIndex == 28)
+        if(coll.GetComponent<Bird>().birdIndex == GameUtils.cloudKind)
         {
             Debug.Log("!!!!");
             return;
@@ -661,7 +661,7 @@ public class BulletGum : MonoBehaviour {
     /// <summary>
     /// boostTime starts at the limit, so pickups earn points from the first frame.
     /// </summary>
-    private float boostTime = 1.5f;
+    private float boostTime = boostLimitTime;
     private const float boostLimitTime = 1.5f;
     private void fixedUpdateCountBoostStep3Time()
     {

@@ -227,17 +227,17 @@ public class Map : MonoBehaviour
 
         switch (manualBirdType)
         {
-            case 26:
+            case GameUtils.coinKind:
                 objectMax = 24;
                 break;
-            case 27:
+            case GameUtils.springKind:
                 objectMax = 1;
                 break;
-            case 28:
+            case GameUtils.cloudKind:
                 objectMax = 1;
                 break;
-            case 29:
-            case 30:
+            case GameUtils.bubbleKind:
+            case GameUtils.bigBubbleKind:
                 objectMax = 24;
                 break;
         }
