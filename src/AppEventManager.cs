@@ -490,7 +490,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 		dicParam["MACHINE_TOTAL_USE_COUNT"] = GameDataManager.machineTotalUseCount;
 		dicParam["INFO_TYPE"] = GetSaleInfoType(TicketMachinePanel.infoType);
 		dicParam["TICKET_SALE_OPEN_COUNT"] = TicketMachinePanel.ticketSaleOpenCount;
-		SendAppEvent("TICKET_MACHINE_USED", (float)TicketMachinePanel.machineUseCount, dicParam);
+		SendAppEvent("TICKET_MACHINE_USED", TicketMachinePanel.machineUseCount, dicParam);
 	}
 
 	public void SendAppEventEjectionUsed(int ejectionUsedCount, string ejectionUsedBy)
@@ -631,7 +631,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 		dicParam["TICKET_EARNED_BY"] = ticketEearnedBy;
 		dicParam["MACHINE_TOTAL_USE_COUNT"] = GameDataManager.machineTotalUseCount;
 
-		float valueToSum = (float) earnedTicket; // 티켓 획득 개수가 이벤트 밸류
+		float valueToSum = earnedTicket; // 티켓 획득 개수가 이벤트 밸류
 
 		SendAppEvent("TICKET_EARNED", valueToSum, dicParam);
 	}

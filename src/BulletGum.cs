@@ -411,9 +411,9 @@ public class BulletGum : MonoBehaviour {
         // Size grows by 0.005 per unit of distance from 0.25 and is capped at 0.4 times the square
         // root of the bird count, so 25 birds cap it at 2.0. It is then kept within 0.35..13.5,
         // which means no birds gives 0.35.
-        float size = 0.25f + ((float)MonoSingleton<GamePlayManager>.Instance.GetFlyDistance() * 0.005f);
+        float size = 0.25f + (MonoSingleton<GamePlayManager>.Instance.GetFlyDistance() * 0.005f);
 
-        float cnt = Mathf.Sqrt((float)birdList.Count);
+        float cnt = Mathf.Sqrt(birdList.Count);
         float limitSize = cnt * 0.4f;
         if (size > limitSize)
         {

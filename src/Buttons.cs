@@ -132,7 +132,6 @@ public class EmergencyEjectionButton : ButtonBase, UnityEngine.EventSystems.IPoi
     {
         // Calls ButtonBase.Start first so the base setup still runs.
         base.Start();
-        UnityEngine.UI.Button button = this.GetComponent<UnityEngine.UI.Button>();
 
         // Always starts in the Off look, whatever isButtonEnable holds. SetButtonEnable switches
         // it to On.

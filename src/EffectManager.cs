@@ -460,12 +460,8 @@ public class EffectManager : MonoSingleton<EffectManager> {
 		pos.z = 0;
 
 		GameObject coinEff = PoolManager.Pools ["Game"].Spawn (prefabCoinEff).gameObject;
-		float x = pos.x;
-		float y = pos.y;
-		float x2 = UnityEngine.Random.Range (-2f, 2.0f);
-		float y2 = UnityEngine.Random.Range (0.0f, -2.5f);
-		x = pos.x + x2;
-		y = pos.y + y2;
+		float x = pos.x + UnityEngine.Random.Range (-2f, 2.0f);
+		float y = pos.y + UnityEngine.Random.Range (0.0f, -2.5f);
 
 		float scale = UnityEngine.Random.Range (0.4f, 0.6f);
 		coinEff.transform.position = new Vector3 (x, y, pos.z);
@@ -668,9 +664,6 @@ public class EffectManager : MonoSingleton<EffectManager> {
 		int w = UnityEngine.Random.Range (0, 2);
 		int h = UnityEngine.Random.Range (0, 2);
 
-		float x = pos.x;
-		float y = pos.y;
-
 		var cameraZ = MonoSingleton<CameraManager>.Instance.mainCamera.transform.position.z;
 		// The offset grows with camera distance: at z -20 the base is 6, so each axis moves 6 to
 		// 12 units; the base is clamped to 2..10.
@@ -697,8 +690,8 @@ public class EffectManager : MonoSingleton<EffectManager> {
 		}
 
 
-		x = pos.x + addW;
-		y = pos.y + addH;
+		float x = pos.x + addW;
+		float y = pos.y + addH;
 
 		var rotZ = UnityEngine.Random.Range (-10.0f, 10.0f);
 		var scale = UnityEngine.Random.Range (2f, 3f);
@@ -727,8 +720,7 @@ public class EffectManager : MonoSingleton<EffectManager> {
 	{
 		// birdIndex is 1-based here, so 0 would read outside the prefab array. These effects are
 		// instantiated and destroyed, not pooled.
-		GameObject newEffectPrefab = GameObject.Instantiate (prefabBirdDeadEffect [birdIndex - 1]) as GameObject;
-		pos.y = 0;
+		GameObject newEffectPrefab = GameObject.Instantiate (prefabBirdDeadEffect [birdIndex - 1]);
 		pos.y = GameUtils.GetHeightValueForBirdDeadEffect (birdIndex);
 		newEffectPrefab.transform.position = pos;
 
@@ -764,12 +756,12 @@ public class EffectManager : MonoSingleton<EffectManager> {
 			destroyEffect = null;
 		}
 
-		destroyEffect = GameObject.Instantiate (prefabDestroyEffect) as GameObject;
+		destroyEffect = GameObject.Instantiate (prefabDestroyEffect);
 		pos.y = -0.24f;
 		destroyEffect.transform.position = pos;
 
 		// Scale is uniform and follows only the x scale of gumScale.
-		var scale = gumScale.x * 1;
+		var scale = gumScale.x;
 		destroyEffect.transform.localScale = new Vector3 (scale, scale, scale);
 
 		// Assumes the prefab has a child named CameraDestPos; its height is fixed at 1.76.

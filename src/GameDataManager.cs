@@ -202,10 +202,9 @@ public class GameDataManager : MonoSingleton<GameDataManager>
     public List<MapBirdData>  GetBirdTemplateData(int index)
     {
         int templateIndex = 0;
-        int raw = index;       
         // In C#, % keeps the sign of the left side, so a negative index gives a negative mod. That
         // fails the check below, templateIndex stays 0, and template 0 is returned.
-        int mod = raw % mapBirdSequenceData.Count;	
+        int mod = index % mapBirdSequenceData.Count;
         
         if (0 <= mod && mod < mapBirdSequenceData.Count)
         {

@@ -291,7 +291,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 	public void InstantiateFlagCur()
 	{
 		GameDataManager.distance = Instance.GetFlyDistance();
-		GameObject generatedFlag = Instantiate(flagPrefab) as GameObject;
+		GameObject generatedFlag = Instantiate(flagPrefab);
 		generatedFlag.transform.SetParent(flagRoot);
 		generatedFlag.transform.localPosition = new Vector3(GameDataManager.distance, 0f);
 		generatedFlag.transform.localScale = Vector3.one;
@@ -304,7 +304,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 	public void InstantiateFlagHighAndCrown()
 	{
 		// Flag
-		GameObject generatedFlag = Instantiate(flagPrefab) as GameObject;
+		GameObject generatedFlag = Instantiate(flagPrefab);
 		generatedFlag.transform.SetParent(flagRoot);
 		generatedFlag.transform.localPosition = new Vector3(GameDataManager.highDistance <= 1 ? -100 : GameDataManager.highDistance, 0f);
 		generatedFlag.transform.localScale = Vector3.one;
@@ -314,7 +314,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		flagHigh = generatedFlag;
 
 		// Crown
-		GameObject generatedCrown = Instantiate(crownPrefab) as GameObject;
+		GameObject generatedCrown = Instantiate(crownPrefab);
 		generatedCrown.transform.SetParent(flagHigh.transform);
 		generatedCrown.transform.localPosition = new Vector3(0.125f, 1.72f, 0f);
 		generatedCrown.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
@@ -483,15 +483,15 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 			Destroy(bulletGum);
 			bulletGum = null;
 		}
-		bulletGum = Instantiate(prefabBulletGum) as GameObject;
+		bulletGum = Instantiate(prefabBulletGum);
 		bulletGum.transform.position = mouthPos.position;
 
 		bulletGum.GetComponent<BulletGum>().gumRoofEffectRoot.localScale = Vector3.zero;
 		bulletGum.GetComponent<BulletGum>().RefreshGumSkin();
 		bulletGum.GetComponent<BulletGum>().RefreshTailEff();
 
-		float radians = (aimingDegree) * Mathf.Deg2Rad;
-		Vector2 degreeVector = (Vector2)(new Vector3(Mathf.Cos(radians), Mathf.Sin(radians)));
+		float radians = aimingDegree * Mathf.Deg2Rad;
+		Vector2 degreeVector = new Vector3(Mathf.Cos(radians), Mathf.Sin(radians));
 
 
 		float powerRangeRatio = (firePower / SpecDataManager.GetMaxPower());

@@ -176,18 +176,12 @@ public class SpecDataManager : MonoBehaviour
 
     public static float GetMaxPower()
     {
-        float power = GetUpgradeValue(1);
-
-        return power;
+        return GetUpgradeValue(1);
     }
 
     public static float GetMinPower()
     {
-        float power = GetMaxPower();
-
-        float minPower = power * MonoSingleton<DataManager>.Instance.DBDatas.header.ConstantMinSpitPowerRatio;
-
-        return minPower;
+        return GetMaxPower() * MonoSingleton<DataManager>.Instance.DBDatas.header.ConstantMinSpitPowerRatio;
     }
 
     public static int GetLuckyBoxRewardCoin(int index)
@@ -265,7 +259,7 @@ public class SpecDataManager : MonoBehaviour
 
         if (MonoSingleton<DataManager>.Instance.DBDatas.dicObjects.ContainsKey(zeroBasedBirdIndex + 1))
         {
-            ret = (int)MonoSingleton<DataManager>.Instance.DBDatas.dicObjects[zeroBasedBirdIndex + 1].CoinBonus;
+            ret = MonoSingleton<DataManager>.Instance.DBDatas.dicObjects[zeroBasedBirdIndex + 1].CoinBonus;
         }
 
         // The object's coin bonus is divided by 10 after scaling, and the result is never less

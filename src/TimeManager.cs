@@ -78,8 +78,6 @@ public class TimeManager : MonoSingleton<TimeManager>
     {
         // The lucky box wait is three hours (10800 seconds) from the last coin bonus start; after
         // an hour away, 7200 seconds remain.
-        int restTimeBonus = Mathf.Max(0, 3 * 60 * 60 - GetGapTimeSec(TimeType.CoinBonus));
-
-        return restTimeBonus;
+        return Mathf.Max(0, 3 * 60 * 60 - GetGapTimeSec(TimeType.CoinBonus));
     }
 }
