@@ -156,7 +156,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 	/// The keys match the InitialLaunchFunnelSteps ordinals, so callers pass (int)step. These
 	/// strings are also the values compared by name further down.
 	/// </summary>
-	private readonly Dictionary<int, string> IntialLaunchFunnel_Steps_Dic = new Dictionary<int, string>()
+	private readonly Dictionary<int, string> InitialLaunchFunnel_Steps_Dic = new Dictionary<int, string>()
 	{
 		{0, "01. App Launched"},
 		{1, "02. Title Screen is Disaplyed"},
@@ -303,9 +303,9 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 	public bool CheckContainInitialFunnelStep(int stepIndex)
 	{
 		string stepName = string.Empty;
-		if (IntialLaunchFunnel_Steps_Dic.ContainsKey(stepIndex))
+		if (InitialLaunchFunnel_Steps_Dic.ContainsKey(stepIndex))
 		{
-			stepName = IntialLaunchFunnel_Steps_Dic[stepIndex];
+			stepName = InitialLaunchFunnel_Steps_Dic[stepIndex];
 		}
 		
 		if (pastStep.Contains(stepName))
@@ -330,9 +330,9 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 		if (!MonoSingleton<GameDataManager>.Instance.IsFirstSession) return;
 
 		string stepName = string.Empty;
-		if (IntialLaunchFunnel_Steps_Dic.ContainsKey(stepIndex))
+		if (InitialLaunchFunnel_Steps_Dic.ContainsKey(stepIndex))
 		{
-			stepName = IntialLaunchFunnel_Steps_Dic[stepIndex];
+			stepName = InitialLaunchFunnel_Steps_Dic[stepIndex];
 		}
 		
 		if (stepName == "97. Interstitial Played" || stepName == "98. Game Started" || stepName == "99. Game Ended")
@@ -612,7 +612,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 		SendAppEvent("TICKET_CONSUMED", null, dicParam);
 	}
 
-	public void SendAppEventTicketEarned(int earnedTicket, string ticketEearnedBy)
+	public void SendAppEventTicketEarned(int earnedTicket, string ticketEarnedBy)
 	{
 		AppEventCommonParam.ParamType[] param =
 		{
@@ -628,7 +628,7 @@ public class AppEventManager : MonoSingleton<AppEventManager>
 
 		AppEventCommonParameters.SetCommonParamList(dicParam, param, null, 0);
 		dicParam["HOW_MANY_TICKETS"] = earnedTicket;
-		dicParam["TICKET_EARNED_BY"] = ticketEearnedBy;
+		dicParam["TICKET_EARNED_BY"] = ticketEarnedBy;
 		dicParam["MACHINE_TOTAL_USE_COUNT"] = GameDataManager.machineTotalUseCount;
 
 		float valueToSum = earnedTicket; // 티켓 획득 개수가 이벤트 밸류

@@ -179,7 +179,7 @@ public class Bird : MonoBehaviour {
     private void OnCollisionEnter2D(Collision2D coll)
     {
         // 시작하고 1초 이내의 jump 에 대해서는 충돌적용 안함
-        if (GamePlayManager.timeAfterColiision > 1.0f)
+        if (GamePlayManager.timeAfterCollision > 1.0f)
         {
             // A ground hit hides the bird through ShowDeadAni and restores normal time scale.
             if (coll.gameObject.tag == "Ground")

@@ -323,10 +323,10 @@ public class BulletGum : MonoBehaviour {
         {
             collisionPos = transform.position;
             
-            // timeAfterColiision is reset here, and Bird.OnCollisionEnter2D ignores ground hits
+            // timeAfterCollision is reset here, and Bird.OnCollisionEnter2D ignores ground hits
             // until it exceeds 1 s.
             GameDataManager.distance = MonoSingleton<GamePlayManager>.Instance.GetFlyDistance();
-            GamePlayManager.timeAfterColiision = 0f;
+            GamePlayManager.timeAfterCollision = 0f;
 
             MonoSingleton<GamePlayManager>.Instance.DestroyFireBullet();
 
@@ -390,9 +390,9 @@ public class BulletGum : MonoBehaviour {
         int coinSum = MonoSingleton<UIManager>.Instance.CountDetachedBirdCoinSumOnFinal();
 
         // The landing bonus uses a fixed multiplier of 10 in place of the boost step.
-        int boostStepTemp = 10;        
+        int landingMultiplier = 10;        
             
-        coinSum *= boostStepTemp;                    
+        coinSum *= landingMultiplier;                    
                         
         if(countSum > 0)
         {
@@ -402,11 +402,11 @@ public class BulletGum : MonoBehaviour {
         if (coinSum > 0)
         {
             GameDataManager.detachBonusCoin += coinSum;
-            MonoSingleton<EffectManager>.Instance.SpawnDetachBonusGoldEff(transform.position, boostStepTemp, coinSum, MonoSingleton<GamePlayManager>.Instance.detachedBirdList.Count);
+            MonoSingleton<EffectManager>.Instance.SpawnDetachBonusGoldEff(transform.position, landingMultiplier, coinSum, MonoSingleton<GamePlayManager>.Instance.detachedBirdList.Count);
         }
     }
    
-    private void updataBulletGumSize()
+    private void updateBulletGumSize()
     {
         // Size grows by 0.005 per unit of distance from 0.25 and is capped at 0.4 times the square
         // root of the bird count, so 25 birds cap it at 2.0. It is then kept within 0.35..13.5,
@@ -458,7 +458,7 @@ public class BulletGum : MonoBehaviour {
                
 
         float minAirResistancePoint = MonoSingleton<DataManager>.Instance.DBDatas.header.MinAirResistancePoint;
-        float airRegistanceFactor = MonoSingleton<DataManager>.Instance.DBDatas.header.AirResistanceFactor;
+        float airResistanceFactor = MonoSingleton<DataManager>.Instance.DBDatas.header.AirResistanceFactor;
 
 
         // One weight unit plus 5 birds gives a totalWeight of 25.
@@ -505,14 +505,14 @@ public class BulletGum : MonoBehaviour {
         // MinAirResistancePoint.
         if (Mathf.Abs(velo.x) > minAirResistancePoint)
         {
-            Vector2 dir = new Vector2(-velo.x * airRegistanceFactor, 0f);
+            Vector2 dir = new Vector2(-velo.x * airResistanceFactor, 0f);
             GetComponent<Rigidbody2D>().AddForce(dir);
         }
 
         if (Mathf.Abs(velo.y) > minAirResistancePoint)
         {
 
-            Vector2 dir = new Vector2(0f, -velo.y * airRegistanceFactor);
+            Vector2 dir = new Vector2(0f, -velo.y * airResistanceFactor);
             GetComponent<Rigidbody2D>().AddForce(dir);
         }
 
@@ -648,7 +648,7 @@ public class BulletGum : MonoBehaviour {
         DetachBirdWhenBoost();
     }
 
-    public void PlayEmergenyEjection()
+    public void PlayEmergencyEjection()
     {
         weightCount = 0;
         birdCount = 0;
@@ -677,7 +677,7 @@ public class BulletGum : MonoBehaviour {
 
     void Update()
     {
-        updataBulletGumSize();
+        updateBulletGumSize();
         updateFlyDistance();
 
         if (Input.GetKeyDown(KeyCode.U))

@@ -720,20 +720,20 @@ public class EffectManager : MonoSingleton<EffectManager> {
 	{
 		// birdIndex is 1-based here, so 0 would read outside the prefab array. These effects are
 		// instantiated and destroyed, not pooled.
-		GameObject newEffectPrefab = GameObject.Instantiate (prefabBirdDeadEffect [birdIndex - 1]);
+		GameObject newEffect = GameObject.Instantiate (prefabBirdDeadEffect [birdIndex - 1]);
 		pos.y = GameUtils.GetHeightValueForBirdDeadEffect (birdIndex);
-		newEffectPrefab.transform.position = pos;
+		newEffect.transform.position = pos;
 
 		var scale = GameUtils.GetScaleValueForBirdDeadEffect (birdIndex, weightIndex);
-		newEffectPrefab.transform.localScale = new Vector3 (scale, scale, scale);
+		newEffect.transform.localScale = new Vector3 (scale, scale, scale);
 
-		TextMesh textMesh = newEffectPrefab.GetComponentInChildren<TextMesh>();
+		TextMesh textMesh = newEffect.GetComponentInChildren<TextMesh>();
 		if (textMesh != null) {
 			// Blanks any child text the prefab carries.
 			textMesh.text = string.Empty;
 		}
 
-		birdDeadEffectList.Add (newEffectPrefab);
+		birdDeadEffectList.Add (newEffect);
 	}
 
 	public void DestroyBird1DeadEffect()
@@ -765,9 +765,9 @@ public class EffectManager : MonoSingleton<EffectManager> {
 		destroyEffect.transform.localScale = new Vector3 (scale, scale, scale);
 
 		// Assumes the prefab has a child named CameraDestPos; its height is fixed at 1.76.
-		Vector3 ccp = destroyEffect.transform.Find ("CameraDestPos").position;
-		ccp.y = 1.76f;
-		destroyEffect.transform.Find ("CameraDestPos").position = ccp;
+		Vector3 cameraDestPos = destroyEffect.transform.Find ("CameraDestPos").position;
+		cameraDestPos.y = 1.76f;
+		destroyEffect.transform.Find ("CameraDestPos").position = cameraDestPos;
 
 		destroyEffect.GetComponent<SkeletonAnimation>().skeleton.SetSkin(GameUtils.GetCurrentGumSkinName());
 

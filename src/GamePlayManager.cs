@@ -59,7 +59,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 
 	public static bool isAimingReady = false;
 
-	public static float timeAfterColiision = 0f;
+	public static float timeAfterCollision = 0f;
 
 	public DateTime lastLoginDateTime = DateTime.Now;
 	private DateTime appPauseLastTime = DateTime.Now;
@@ -81,19 +81,19 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 
 		DisableAutoRotation();
 
-		string  locallizationLanguage = "EN";
+		string  localizationLanguage = "EN";
 
 		if (Application.systemLanguage == SystemLanguage.English)
 		{
-			locallizationLanguage = "EN";
+			localizationLanguage = "EN";
 		}
 		else if (Application.systemLanguage == SystemLanguage.Korean)
 		{
-			locallizationLanguage = "KR";
+			localizationLanguage = "KR";
 		}
 
-		LocalizationText.SetLanguage(locallizationLanguage);
-		SpriteManager.Instance.InitLocalizedFont(locallizationLanguage);
+		LocalizationText.SetLanguage(localizationLanguage);
+		SpriteManager.Instance.InitLocalizedFont(localizationLanguage);
 	}
 
 	public void DisableAutoRotation()
@@ -209,8 +209,8 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 
 	public void LoadLastLoginDateTime()
 	{
-		string string_LastLoginDateTime = PlayerPrefs.GetString("LastLoginDateTime", string.Empty);
-		if (string_LastLoginDateTime == string.Empty)
+		string lastLoginDateTimeString = PlayerPrefs.GetString("LastLoginDateTime", string.Empty);
+		if (lastLoginDateTimeString == string.Empty)
 		{
 			GameDataManager.Instance.IsFirstAppInstall = true;
 			lastLoginDateTime = DateTime.Now;
@@ -218,7 +218,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		else
 		{
 			GameDataManager.Instance.IsFirstAppInstall = false;
-			lastLoginDateTime = Convert.ToDateTime(string_LastLoginDateTime);
+			lastLoginDateTime = Convert.ToDateTime(lastLoginDateTimeString);
 		}
 
 		PlayerPrefs.SetString("LastLoginDateTime", DateTime.Now.ToString());
@@ -775,7 +775,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 
 	private void Update()
 	{
-		timeAfterColiision += Time.deltaTime;
+		timeAfterCollision += Time.deltaTime;
 		updatePlayerAnimationByPlayState();
 		updateAimingControl();
 		if (currentPlayState == PlayerState.BeforeGum)
@@ -962,7 +962,7 @@ public class GamePlayManager : MonoSingleton<GamePlayManager>
 		UIManager.Instance.RefreshEjectionBattery();
 
 		if (bulletGum != null)
-			bulletGum.GetComponent<BulletGum>().PlayEmergenyEjection();
+			bulletGum.GetComponent<BulletGum>().PlayEmergencyEjection();
 	}
 
 }

@@ -182,8 +182,8 @@ public class Map : MonoBehaviour
                 int fixedY = UnityEngine.Random.Range(15, 30);
                 int randomY = UnityEngine.Random.Range(5, 50);
                 // A 1 in 30 roll turns this star into a planet and limits its depth to 5..29.
-                int p = UnityEngine.Random.Range(0, 30);
-                if (p == 0)
+                int planetRoll = UnityEngine.Random.Range(0, 30);
+                if (planetRoll == 0)
                 {
                     randomY = UnityEngine.Random.Range(5, 30);
                     star.GetComponent<SpriteRenderer>().sprite = planetSprite;

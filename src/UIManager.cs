@@ -547,13 +547,13 @@ public class UIManager : MonoSingleton<UIManager>
     {
         for (int i = 0; i < noticeBirdIndexList.Count; i++)
         {
-            GameObject temp = Instantiate(birdNoticePrefab);
-            temp.transform.SetParent(birdNoticeIconRoot);
+            GameObject noticeIcon = Instantiate(birdNoticePrefab);
+            noticeIcon.transform.SetParent(birdNoticeIconRoot);
             var scaleVal = GameUtils.GetScaleValueForNoticeBird(noticeBirdIndexList[i]);
-            temp.transform.localScale = new Vector3(scaleVal, scaleVal, scaleVal);
-            temp.GetComponent<NoticeIcon>().SetNoticeIcon(noticeBirdIndexList[i]);
+            noticeIcon.transform.localScale = new Vector3(scaleVal, scaleVal, scaleVal);
+            noticeIcon.GetComponent<NoticeIcon>().SetNoticeIcon(noticeBirdIndexList[i]);
 
-            birdNoticeList.Add(temp);
+            birdNoticeList.Add(noticeIcon);
         }
         // Cleared here so the next CountNoticeBird starts empty. Until this runs, indices from
         // earlier calls stay in the list.
@@ -594,27 +594,27 @@ public class UIManager : MonoSingleton<UIManager>
                 continue;
             }
 
-            GameObject birdResultPopup = Instantiate(birdResultPrefab);
+            GameObject birdResult = Instantiate(birdResultPrefab);
 
             // A random offset inside the result area so the badges do not stack exactly on top of
             // each other.
             float ranX = Random.Range(-300f, 300f);
             float ranY = Random.Range(-200f, 100f);
 
-            birdResultPopup.transform.SetParent(birdResultRoot);
-            birdResultPopup.transform.localPosition = new Vector3(ranX, ranY);
-            birdResultPopup.transform.localScale = Vector3.one;
+            birdResult.transform.SetParent(birdResultRoot);
+            birdResult.transform.localPosition = new Vector3(ranX, ranY);
+            birdResult.transform.localScale = Vector3.one;
 
             int eachEarnedCoin = SpecDataManager.GetBirdEarnCoin(i, catchedBirdCounts[i]);
             earnedCoin += eachEarnedCoin;
 
             PopupGameReward.birdCoin += eachEarnedCoin;
 
-            birdResultPopup.GetComponent<BirdResult>().SetBirdResult(i, catchedBirdCounts[i], eachEarnedCoin);
+            birdResult.GetComponent<BirdResult>().SetBirdResult(i, catchedBirdCounts[i], eachEarnedCoin);
 
             catchedSortCount++;
 
-            birdResultsList.Add(birdResultPopup);
+            birdResultsList.Add(birdResult);
 
             SoundManager.Instance.PlaySound(SoundType.sfx_point);
 
