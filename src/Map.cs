@@ -179,20 +179,20 @@ public class Map : MonoBehaviour
                     planetSprite = SpriteManager.Instance.planetSpr[1];
                 else if (this.heightIndex >= 20)
                     planetSprite = SpriteManager.Instance.planetSpr[0];
-                int fixedY = UnityEngine.Random.Range(15, 30);
-                int randomY = UnityEngine.Random.Range(5, 50);
+                int randomY = UnityEngine.Random.Range(15, 30);
+                int randomZ = UnityEngine.Random.Range(5, 50);
                 // A 1 in 30 roll turns this star into a planet and limits its depth to 5..29.
                 int planetRoll = UnityEngine.Random.Range(0, 30);
                 if (planetRoll == 0)
                 {
-                    randomY = UnityEngine.Random.Range(5, 30);
+                    randomZ = UnityEngine.Random.Range(5, 30);
                     star.GetComponent<SpriteRenderer>().sprite = planetSprite;
                 }
                 else
                 {
                     star.GetComponent<SpriteRenderer>().sprite = defaultSpr;
                 }
-                star.transform.localPosition = new Vector3(0, fixedY, randomY);
+                star.transform.localPosition = new Vector3(0, randomY, randomZ);
                 star.GetComponent<SpriteRenderer>().sortingOrder = 6;
                 stars[i] = star;
             }
